@@ -1,0 +1,19 @@
+using System.Windows;
+using FenroVia.SyvaNo.ViewModels;
+using FenroVia.SyvaNo.Models;
+namespace FenroVia.SyvaNo.Views
+{
+    /// <summary>
+    /// CheckUpdateWindow.xaml 的交互逻辑
+    /// </summary>
+    public partial class CheckUpdateWindow : Window
+    {
+        public CheckUpdateWindow(OnlineUpdateModel _updateModel)
+        {
+            InitializeComponent();
+            // Each window gets its own view model over the update model passed in.
+            DataContext = new CheckUpdateWindowViewModel(_updateModel);
+        }
+
+    }
+}

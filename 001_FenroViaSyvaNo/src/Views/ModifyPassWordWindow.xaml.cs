@@ -1,0 +1,30 @@
+using System.Windows;
+using System.Windows.Controls;
+using FenroVia.SyvaNo.ViewModels;
+
+using FenroVia.SyvaNo.Controls;
+using FenroVia.SyvaNo.Controls.Windows;
+using FenroVia.SyvaNo.Helpers;
+
+namespace FenroVia.SyvaNo.Views
+{
+    /// <summary>
+    /// ModifyPassWordWindow.xaml 的交互逻辑
+    /// </summary>
+    public partial class ModifyPassWordWindow : Window
+    {
+        
+
+        ModifyPassWordWindowViewModel viewModel = new ModifyPassWordWindowViewModel();
+        public ModifyPassWordWindow()
+        {
+            this.InitializeComponent();
+            // Owner is set only once login has registered the main window. An owned window stays
+            // above its owner and closes with it.
+            if (MainWindowViewModel.Interaction.MainWindow != null)
+                this.Owner = MainWindowViewModel.Interaction.MainWindow;
+            
+            this.DataContext = viewModel;
+        }
+    }
+}
