@@ -4,7 +4,7 @@ namespace FenroVia.SyvaNo.Models
     using System.Collections.Generic;
     using System;
     using System.Runtime.CompilerServices;
-    using MicroInfo.ArrangeManage;
+    using static MicroInfo.ArrangeManage;
 
     /// <summary>
     /// 该类主要用于实现【返回排课信息】的回传类
