@@ -57,13 +57,30 @@ namespace FenroVia.SyvaNo.Controls.Windows
 
         #region 静态方法
         /// <summary>
-        /// buttonType: 0 shows OK, 1 shows OK and Cancel, 2 shows OK and hides the close button.
+        /// messageType: 0 shows OK, 1 shows OK and Cancel, 2 shows OK and hides the close button.
         /// Returns true for OK, false for Cancel or close.
         /// </summary>
-        public static bool? ShowBox(String text, int buttonType = 0, Window ownerWidnow = null)//0 OK，1 OK或取消，2 OK且无关闭按钮
+        public static bool? ShowBox(String text, int messageType = 0, Window ownerWindow = null)//0 OK，1 OK或取消，2 OK且无关闭按钮
         {
             MessageBoxWindow win = new MessageBoxWindow();
-            return win.ShowDialog(text, buttonType, ownerWidnow);
+            return win.ShowDialog(text, messageType, ownerWindow);
+        }
+
+        /// <summary>
+        /// MessageBoxButton.OK shows OK only; any other button set (OKCancel, YesNo) shows the
+        /// two-button box (messageType 1). Returns true for OK, false for Cancel or close.
+        /// </summary>
+        public static bool? ShowBox(String text, MessageBoxButton messageType, Window ownerWindow = null)
+        {
+            return ShowBox(text, messageType == MessageBoxButton.OK ? 0 : 1, ownerWindow);
+        }
+
+        /// <summary>
+        /// MsgBoxType.YesNo shows the two-button box. Returns true for yes, false for no or close.
+        /// </summary>
+        public static bool? ShowBox(String text, MsgBoxType messageType, Window ownerWindow = null)
+        {
+            return ShowBox(text, (int)messageType, ownerWindow);
         }
 
         #endregion
