@@ -1,6 +1,6 @@
 using FenroVia.SyvaNo.Helpers;
 using FenroVia.SyvaNo.Models;
-using FenroVia.SyvaNo.Models.MicroInfo.ArrangeModel;
+using static FenroVia.SyvaNo.Models.MicroInfo;
 using System.Text;
 
 namespace FenroVia.SyvaNo.DataHandler

@@ -1,5 +1,5 @@
-using Fisher.Core.ICSharpZipLib.Checksums;
-using Fisher.Core.ICSharpZipLib.Zip;
+using ICSharpCode.SharpZipLib.Checksum;
+using ICSharpCode.SharpZipLib.Zip;
 using System.IO;
 using System;
 

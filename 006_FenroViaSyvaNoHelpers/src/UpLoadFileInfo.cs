@@ -1,0 +1,55 @@
+using System.IO;
+
+namespace FenroVia.SyvaNo.Helpers
+{
+    /// <summary>
+    /// 上传的文件：磁盘文件或内存中的字节
+    /// </summary>
+    public class UpLoadFileInfo
+    {
+        /// <summary>
+        /// 上传磁盘文件
+        /// </summary>
+        /// <param name="filePath">文件路径</param>
+        /// <param name="fieldName">表单字段名</param>
+        public UpLoadFileInfo(string filePath, string fieldName)
+        {
+            FilePath = filePath;
+            FileName = Path.GetFileName(filePath);
+            FieldName = fieldName;
+        }
+
+        /// <summary>
+        /// 上传内存中的字节
+        /// </summary>
+        /// <param name="data">文件内容</param>
+        /// <param name="fileName">文件名</param>
+        /// <param name="fieldName">表单字段名</param>
+        public UpLoadFileInfo(byte[] data, string fileName, string fieldName)
+        {
+            Data = data;
+            FileName = fileName;
+            FieldName = fieldName;
+        }
+
+        /// <summary>
+        /// 文件路径（上传字节时为空）
+        /// </summary>
+        public string FilePath { get; private set; }
+
+        /// <summary>
+        /// 文件内容（上传磁盘文件时为空）
+        /// </summary>
+        public byte[] Data { get; private set; }
+
+        /// <summary>
+        /// 文件名
+        /// </summary>
+        public string FileName { get; private set; }
+
+        /// <summary>
+        /// 表单字段名
+        /// </summary>
+        public string FieldName { get; private set; }
+    }
+}
