@@ -118,7 +118,7 @@ namespace CheckUpdate
                         this.lblMsg.Text = "已成功更新至版本：" + updateInfo.NewVersion;
                         File.Delete(downloadSetupTmpFolder + downLoadFileName);
                         if (chkIsRun.IsChecked == true)
-                            Process.Start("微课星.exe");
+                            Process.Start("SyvaNo.exe");
                         Application.Current.Shutdown();
                     }));
                 }

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Windows;
 using System.Windows.Input;
-using SyvaNo.Extensions.Resources;
 using FenroVia.SyvaNo.Helpers;
 using FenroVia.SyvaNo.Models;
 using System.Diagnostics;
@@ -72,7 +71,7 @@ namespace FenroVia.SyvaNo.ViewModels
                 _objIniFile.WriteString("Config", "UpdateDes", updateModel.description.Trim());
                 _objIniFile.WriteString("Config", "ExeRunFolderPath", baseDir);
                 _objIniFile.WriteString("Config", "ReleaseDate", updateModel.releaseDate);
-                File.Copy("Fisher.Core.dll", unpackDir + "Fisher.Core.dll", true);
+                File.Copy("ICSharpCode.SharpZipLib.dll", unpackDir + "ICSharpCode.SharpZipLib.dll", true);
                 File.Copy("update.exe", unpackDir + "update.exe", true);
                 Process.Start(unpackDir + "update.exe");
                 Application.Current.Shutdown();

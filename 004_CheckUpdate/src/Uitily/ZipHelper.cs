@@ -1,7 +1,7 @@
 using System;
 using System.IO;
-using Fisher.Core.ICSharpZipLib.Zip;
-using Fisher.Core.ICSharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Zip;
+using ICSharpCode.SharpZipLib.Checksum;
 
 namespace CheckUpdate.Uitily
 {
