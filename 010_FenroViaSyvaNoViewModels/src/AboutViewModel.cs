@@ -1,5 +1,4 @@
 using System.Reflection;
-using SyvaNo.Extensions.Resources;
 
 namespace FenroVia.SyvaNo.ViewModels
 {

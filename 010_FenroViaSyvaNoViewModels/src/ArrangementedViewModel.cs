@@ -1,10 +1,9 @@
 using System;
 using System.Windows;
-using SyvaNo.Extensions.Resources;
 using FenroVia.SyvaNo.Controls.Windows;
 using FenroVia.SyvaNo.IViewModels;
 using FenroVia.SyvaNo.Models;
-using FenroVia.SyvaNo.Models.TeacherInfo.Teams;
+using static FenroVia.SyvaNo.Models.TeacherInfo.Teams;
 using FenroVia.SyvaNo.DataHandler;
 using System.Collections.ObjectModel;
 using System.Linq;

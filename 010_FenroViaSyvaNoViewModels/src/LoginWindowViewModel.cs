@@ -14,13 +14,10 @@ using FenroVia.SyvaNo.Models;
 using FenroVia.SyvaNo.Models.UsersModel;
 using FenroVia.SyvaNo.Helpers;
 
-using FenroVia.SyvaNo.DataHandler.UserHandlers;
+using static FenroVia.SyvaNo.DataHandler.UserHandlers;
 using FenroVia.SyvaNo.DataHandler;
 
 using FenroVia.SyvaNo.IViewModels;
-using FenroVia.SyvaNo.Models.TeacherInfo.Subjects;
-using FenroVia.SyvaNo.Models.TeacherInfo.Teams;
-using FenroVia.SyvaNo.Models.UserLogin;
 
 namespace FenroVia.SyvaNo.ViewModels
 {

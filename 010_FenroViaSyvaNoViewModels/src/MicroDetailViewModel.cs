@@ -5,7 +5,6 @@ using FenroVia.SyvaNo.Models;
 using FenroVia.SyvaNo.Controls;
 using FenroVia.SyvaNo.IViewModels;
 using System.Windows;
-using ADSL.EquilHandler;
 using System.Windows.Input;
 using FenroVia.SyvaNo.DataHandler;
 using FenroVia.SyvaNo.Helpers;

@@ -1,4 +1,3 @@
-using ADSL.EquilHandler;
 using System.Windows;
 using FenroVia.SyvaNo.Controls.Windows;
 using FenroVia.SyvaNo.DataHandler;

@@ -17,11 +17,9 @@ using FenroVia.SyvaNo.Controls.Windows;
 using FenroVia.SyvaNo.Helpers;
 using FenroVia.SyvaNo.IViewModels;
 using FenroVia.SyvaNo.Models;
-using FenroVia.SyvaNo.Models.MicrosoftOffice;
 using Subjects = FenroVia.SyvaNo.Models.TeacherInfo.Subjects;
 using Teams = FenroVia.SyvaNo.Models.TeacherInfo.Teams;
 using Page = FenroVia.SyvaNo.Models.Page;
-using FenroVia.SyvaNo.UIElement.Windows;
 using FenroVia.SyvaNo.ViewModels.MvvmFrame;
 
 namespace FenroVia.SyvaNo.ViewModels
@@ -511,6 +509,7 @@ namespace FenroVia.SyvaNo.ViewModels
             equilViewModel.OnPenConned += viewModel_OnPenConned;
             equilViewModel.OnPenDisConned += EquilViewModel_OnPenDisConned;
             equilViewModel.OnPenReceived += viewModel_OnPenReceived;
+            equilViewModel.OnNewPaged += equilViewModel_OnNewPaged;
 
             equilViewModel.CurCanvas.MouseLeftButtonUp -= CurCanvas_MouseLeftButtonUp;
             equilViewModel.CurCanvas.StrokeErasing -= CurCanvas_StrokeErasing;
@@ -738,7 +737,7 @@ namespace FenroVia.SyvaNo.ViewModels
                         // INITIAL means no file has been opened yet, so a new temporary WAV is
                         // started. Any other state resumes the existing file, so pause and restart
                         // keep one audio track.
-                        if (WAVRecorder.Intance.RecordStatus == RecordStatusEnum.INITIAL)
+                        if (WAVRecorder.Intance.RecordStatus == RecordStatusEnum.NoStart)
                         {
                             mediaFilePath = LocationInfoModel.TempPath + System.IO.Path.GetFileNameWithoutExtension(System.IO.Path.GetRandomFileName()) + ".wav";
                             string errstr = WAVRecorder.Intance.StartRecording(mediaFilePath);
@@ -1290,10 +1289,8 @@ namespace FenroVia.SyvaNo.ViewModels
                 ii = "814";
                 foreach (var p in Media.pages)
                 {
-                    // int.Parse of the ToString text only accepts a whole-number size. A
-                    // fractional canvas width throws, and the save stops with marker 814.
-                    p.width = int.Parse(equilViewModel.InkCanvasSizeAfter.Width.ToString());
-                    p.height = int.Parse(equilViewModel.InkCanvasSizeAfter.Height.ToString());
+                    p.width = (int)equilViewModel.InkCanvasSizeAfter.Width;
+                    p.height = (int)equilViewModel.InkCanvasSizeAfter.Height;
                     foreach (var c in p.commands)
                     {
                         if (c.eventArgs.points != null && c.eventArgs.points.Count > 0)

@@ -1,4 +1,3 @@
-using SyvaNo.Extensions.Resources;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
