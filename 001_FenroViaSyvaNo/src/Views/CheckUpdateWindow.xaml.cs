@@ -15,5 +15,20 @@ namespace FenroVia.SyvaNo.Views
             DataContext = new CheckUpdateWindowViewModel(_updateModel);
         }
 
+        private void Window_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            ((CheckUpdateWindowViewModel)DataContext).Window_DragMove(sender, e);
+        }
+
+        private void UpdateButton_Click(object sender, RoutedEventArgs e)
+        {
+            ((CheckUpdateWindowViewModel)DataContext).UpdateButton_Click(sender, e);
+        }
+
+        private void CancelButton_Click(object sender, RoutedEventArgs e)
+        {
+            ((CheckUpdateWindowViewModel)DataContext).CancelButton_Click(sender, e);
+        }
+
     }
 }

@@ -149,5 +149,51 @@ namespace FenroVia.SyvaNo.Views
         {
             MessageBoxWindow.ShowBox(e.Data, 0, this);
         }
+
+        /// <summary>
+        /// 密码框不能绑定：视图模型的密码由此写回密码框（如选中记住密码的账户）
+        /// </summary>
+        private void LoginWindow_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            viewModel.PropertyChanged += (s, args) =>
+            {
+                if (args.PropertyName == "UserPassword" && password.Password != (viewModel.UserPassword ?? ""))
+                {
+                    password.Password = viewModel.UserPassword ?? "";
+                }
+            };
+        }
+
+        /// <summary>
+        /// 密码框的密码交给视图模型
+        /// </summary>
+        private void password_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            viewModel.UserPassword = password.Password;
+        }
+
+        /// <summary>
+        /// 登录按钮，与回车键相同
+        /// </summary>
+        private void LoginButton_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.IsLogin = true;
+        }
+
+        /// <summary>
+        /// 选中下拉列表中的账户
+        /// </summary>
+        private void AccountSelect_Click(object sender, RoutedEventArgs e)
+        {
+            ((Models.UsersModel.AccountInfo)((FrameworkElement)sender).DataContext).OnSelected();
+        }
+
+        /// <summary>
+        /// 删除下拉列表中的账户
+        /// </summary>
+        private void AccountDelete_Click(object sender, RoutedEventArgs e)
+        {
+            ((Models.UsersModel.AccountInfo)((FrameworkElement)sender).DataContext).OnDelete();
+        }
     }
 }

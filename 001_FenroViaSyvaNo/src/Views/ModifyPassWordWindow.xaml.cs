@@ -26,5 +26,20 @@ namespace FenroVia.SyvaNo.Views
             
             this.DataContext = viewModel;
         }
+
+        /// <summary>
+        /// 密码框不能绑定：三个密码框的密码交给视图模型
+        /// </summary>
+        private void PasswordBox_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            viewModel.LastPassword = txtLastPassword.Password;
+            viewModel.NewPassword = txtNewPassword.Password;
+            viewModel.AgainPassword = txtAgainPassword.Password;
+        }
+
+        private void Save_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.Save_Click(sender, e);
+        }
     }
 }

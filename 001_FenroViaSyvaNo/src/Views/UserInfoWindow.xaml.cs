@@ -20,6 +20,11 @@ namespace FenroVia.SyvaNo.Views
             this.DataContext = viewModel;
         }
 
+        private void ChangeIcon_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.ChangeIcon_Click(sender, e);
+        }
+
        
     }
 }

@@ -15,5 +15,10 @@ namespace FenroVia.SyvaNo.Views.Windows
             if (MainWindowViewModel.Interaction.MainWindow != null) Owner = MainWindowViewModel.Interaction.MainWindow;
             this.DataContext = new AboutViewModel();
         }
+
+        private void CloseButton_Click(object sender, RoutedEventArgs e)
+        {
+            ((AboutViewModel)DataContext).Close_Click(sender, e);
+        }
     }
 }

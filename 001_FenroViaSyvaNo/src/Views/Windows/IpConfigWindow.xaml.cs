@@ -17,5 +17,15 @@ namespace FenroVia.SyvaNo.Views.Windows
             // Each window gets a fresh view model, so no state is shared between two openings.
             this.DataContext = new IpConfigViewModel();
         }
+
+        private void btnSave_Click(object sender, RoutedEventArgs e)
+        {
+            ((IpConfigViewModel)DataContext).Save_Click(sender, e);
+        }
+
+        private void btnCancel_Click(object sender, RoutedEventArgs e)
+        {
+            ((IpConfigViewModel)DataContext).Close_Click(sender, e);
+        }
     }
 }
