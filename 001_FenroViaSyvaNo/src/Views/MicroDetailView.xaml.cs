@@ -2,9 +2,6 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using PaintTool;
-using microdemo.CourseWareHandle.AssemblyClass;
-using microdemo.CourseWareHandle.CoursewareThings;
 using System.Collections.ObjectModel;
 using System.Windows.Ink;
 using System.Xml.Schema;
@@ -33,6 +30,23 @@ namespace FenroVia.SyvaNo.Views
             MicroDetailViewModel.Interaction.OnMicroSendCommentButtonClick += microDetailViewModel_OnMicroSendCommentButtonClick;
             this.DataContext = MicroDetailViewModel.Interaction;
         }
+
+        #region 转发到视图模型
+        private void ReturnButton_Click(object sender, RoutedEventArgs e)
+        {
+            MicroDetailViewModel.Interaction.ReturnButton_Click(sender, e);
+        }
+
+        private void MicroShow_Click(object sender, RoutedEventArgs e)
+        {
+            MicroDetailViewModel.Interaction.MicroShow_Click(sender, e);
+        }
+
+        private void CommentButton_Click(object sender, RoutedEventArgs e)
+        {
+            MicroDetailViewModel.Interaction.CommentButton_MouseDown(sender, e);
+        }
+        #endregion
 
         void microDetailViewModel_OnMicroSendCommentButtonClick(object sender, IViewModels.MicroItemEventArgs e)
         {

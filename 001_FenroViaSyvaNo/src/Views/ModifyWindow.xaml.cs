@@ -27,5 +27,33 @@ namespace FenroVia.SyvaNo.Views
 
             this.DataContext = viewModel;
         }
+
+        #region 转发到视图模型
+        /// <summary>
+        /// 点击封面：自定义项（Index 8）打开图片选择，其余项直接选为封面
+        /// </summary>
+        private void ImageItem_Click(object sender, RoutedEventArgs e)
+        {
+            var item = ((FrameworkElement)sender).DataContext as ImageModel;
+            if (item.Index == 8)
+            {
+                viewModel.CustomButton_Click(sender, e);
+            }
+            else
+            {
+                viewModel.SelectImage = item;
+            }
+        }
+
+        private void SaveEdit_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.SaveEdit_Click(sender, e);
+        }
+
+        private void Close_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.Close_Click(sender, e);
+        }
+        #endregion
     }
 }

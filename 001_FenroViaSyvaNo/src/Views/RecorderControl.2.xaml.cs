@@ -3,37 +3,16 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Threading;
-using SyvaNo.Properties;
-using SyvaNo.Events;
-using microdemo.CourseWareHandle.AssemblyClass;
-using microdemo.CourseWareHandle.mp3;
-using microdemo.CourseWareHandle.CoursewareThings;
-using microdemo.CourseWareHandle.FilesManage;
-using microdemo.CourseWareHandle.CoursewareThings.SettingInterface;
-using microdemo.CourseWareHandle.events;
-using microdemo.CourseWareHandle.minedit;
 using SyvaNo;
 using System.Windows.Ink;
-using microdemo.Session;
-using microdemo.CourseWareHandle.Register;
-using Session;
 using System.Xml.Schema;
-using ATMicAdmin;
-using ATMicAdmin.Events;
-using PaintTool;
 using SyvaNo.Views;
 using CustomWPFColorPicker;
-using microdemo.ArrangeMent;
-using microdemo.CourseWareHandle;
-using DxEquil2;
-using DxEquil2.Events;
-using ApiContext;
-using ApiInvokerTools;
 using FenroVia.SyvaNo.ViewModels;
-using ApiDataClassies.Result.Wkx;
 using FenroVia.SyvaNo.Models;
 using FenroVia.SyvaNo.Controls;
 using FenroVia.SyvaNo.Controls.Windows;
+using FenroVia.SyvaNo.IViewModels;
 namespace FenroVia.SyvaNo.Views
 {
     /// <summary>
@@ -150,6 +129,98 @@ namespace FenroVia.SyvaNo.Views
             // gridTool.
             this.gridToolFull.Children.Remove(this.pnlTool);
             this.gridTool.Children.Add(this.pnlTool);
-        }   
+        }
+
+        #region 转发到视图模型
+        private void PenReConn_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.PenReConnClick(sender, e);
+        }
+
+        private void tmpen_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.PenClick(sender, e);
+        }
+
+        private void PenThickness_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.ChangePenThicknessClick(sender, e);
+        }
+
+        private void btnEraser_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.EraserClick(sender, e);
+        }
+
+        private void TopPicture_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.TopPictureChecked(sender, e);
+        }
+
+        private void BackGround_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.ChangeBackGroundClick(sender, e);
+        }
+
+        private void btnRevoke_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.RevokeButtonClick(sender, e);
+        }
+
+        private void btnRecovery_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.RecoveryButtonClick(sender, e);
+        }
+
+        private void CoverPage_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.CoverPageClick(sender, e);
+        }
+
+        private void BeforeBackImage_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.BeforeBackImageButtonClick(sender, e);
+        }
+
+        private void NextBackImage_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.NextBackImageButtonClick(sender, e);
+        }
+
+        private void AutoBackImage_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.AutoBackImageButtonClick(sender, e);
+        }
+
+        private void AddNewPage_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.AddNewPage(sender, e);
+        }
+
+        private void DeletePage_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.DeleteButtonClick(sender, e);
+        }
+
+        private void Page_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.OnPageClick(sender, e);
+        }
+
+        private void ChecketFilesControl_InsertBtnClick(object sender, CheckedFilesEventArgs e)
+        {
+            viewModel.ChecketFilesControl_InsertBtnClick(sender, e);
+        }
+
+        private void Save_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.SaveChecked(sender, e);
+        }
+
+        private void Exit_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.ExitChecked(sender, e);
+        }
+        #endregion
     }
 }

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using SyvaNo.Properties;
 using System.Windows.Ink;
 using FenroVia.SyvaNo.ViewModels;
 namespace FenroVia.SyvaNo.Views

@@ -24,5 +24,22 @@ namespace FenroVia.SyvaNo.Views
             
             this.DataContext = viewModel;
         }
+
+        #region 转发到视图模型
+        private void SendCommon_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.SendCommon_Click(sender, e);
+        }
+
+        private void Close_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.Close_Click(sender, e);
+        }
+
+        private void Window_DragMove(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            viewModel.Window_DragMove(sender, e);
+        }
+        #endregion
     }
 }

@@ -1,12 +1,6 @@
-using microdemo.CourseWareHandle.events;
-using microdemo.CourseWareHandle.FilesManage;
-using MicroRecorder.Models;
-using MicroRecorder.Models.Events;
-using SyvaNo.Events;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using FenroVia.SyvaNo.Constributes;
 using FenroVia.SyvaNo.Models;
 using FenroVia.SyvaNo.Controls.Windows;
 namespace FenroVia.SyvaNo.Views
@@ -65,6 +59,47 @@ namespace FenroVia.SyvaNo.Views
         {
             viewModel.CheckedCount = 0;
         }
+
+        #region 转发到视图模型
+        private void PlayButton_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.PlayButton_Click(sender, e);
+        }
+
+        private void EditButton_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.EditButton_Click(sender, e);
+        }
+
+        private void ArrangeButton_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.ArrangeButton_Click(sender, e);
+        }
+
+        private void DeleteButton_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.DeleteButton_Click(sender, e);
+        }
+
+        private void Refresh_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.Refresh_Click(sender, e);
+        }
+
+        private void txtsearch_SearchBtnClick(object sender, EventArgs e)
+        {
+            viewModel.SearchBtnClick(sender, e);
+        }
+
+        private void svList_ScrollChanged(object sender, ScrollChangedEventArgs e)
+        {
+            // Scrolling can happen before the first show has built the view model.
+            if (viewModel != null)
+            {
+                viewModel.LstWKXItemScrollChanged(sender, e);
+            }
+        }
+        #endregion
 
         private void parentWindow_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
