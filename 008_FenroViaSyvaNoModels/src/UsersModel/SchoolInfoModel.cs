@@ -1,15 +1,9 @@
 namespace FenroVia.SyvaNo.Models.UsersModel
 {
     /// <summary>
-    /// 用户所在学校
+    /// 用户所在学校（与获取学校的原生码模块的数据相同）
     /// </summary>
-    public class SchoolInfoModel
+    public class SchoolInfoModel : SchoolInfo.GetGaneral.Data
     {
-        public int id { get; set; }
-        public string name { get; set; }
-        public string badgeUrl { get; set; }
-        public string province { get; set; }
-        public string city { get; set; }
-        public string regionCode { get; set; }
     }
 }
