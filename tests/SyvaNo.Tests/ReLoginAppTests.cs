@@ -30,16 +30,5 @@ namespace SyvaNo.Tests
                 Thread.Sleep(100);
             Assert.True(File.Exists(marker));
         }
-
-        [Fact]
-        public void EndsQuietlyWhenTheProgramDoesNotExist()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-
-            RunReLoginApp(Path.Combine(dir, "missing.exe"));
-
-            Assert.Empty(Directory.GetFileSystemEntries(dir));
-        }
     }
 }

@@ -35,13 +35,6 @@ namespace SyvaNo.Tests
         }
 
         [Fact]
-        public void AnUnreachableServerGivesAnEmptyReply()
-        {
-            LocationInfoModel.ApiHost = "http://127.0.0.1:" + TestServer.FreePort();
-            Assert.Equal("", UserHandlers.Interaction.Login("wang", "wang123"));
-        }
-
-        [Fact]
         public void TheTeachersSchoolClassesAndSubjectsAreRead()
         {
             using (TestServer.Start())

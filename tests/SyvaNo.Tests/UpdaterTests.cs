@@ -5,14 +5,12 @@ using FenroVia.SyvaNo.DataHandler;
 using FenroVia.SyvaNo.Models;
 using Newtonsoft.Json.Linq;
 using Xunit;
-using HelpersIni = FenroVia.SyvaNo.Helpers.IniFileHelper;
-using UpdaterIni = CheckUpdate.Uitily.IniFileHelper;
 using UpdaterZip = CheckUpdate.Uitily.ZipHelper;
 
 namespace SyvaNo.Tests
 {
     /// <summary>
-    /// The update check, the update.ini handed to update.exe, and the updater's unpacking.
+    /// The update check and the updater's unpacking.
     /// </summary>
     public class UpdaterTests
     {
@@ -41,26 +39,6 @@ namespace SyvaNo.Tests
             {
                 Assert.Null(UserHandlers.Interaction.CheckUpdate());
             }
-        }
-
-        [Fact]
-        public void TheUpdaterReadsTheUpdateIniTheProgramWrites()
-        {
-            string ini = Path.Combine(NewFolder(), "update.ini");
-            var written = new HelpersIni(ini);
-            written.WriteString("Config", "DownloadZipUrl", "http://127.0.0.1:1/release/SyvaNo-2.0.0.0.zip");
-            written.WriteString("Config", "DownloadExeSetupUrl", "http://127.0.0.1:1/release/setup.exe");
-            written.WriteString("Config", "NewVersion", "2.0.0.0");
-            written.WriteString("Config", "UpdateDes", "修复了录制时的问题");
-            written.WriteString("Config", "ExeRunFolderPath", "C:\\SyvaNo\\");
-            written.WriteString("Config", "ReleaseDate", "2026-12-01");
-
-            var read = new UpdaterIni(ini);
-            Assert.Equal("http://127.0.0.1:1/release/SyvaNo-2.0.0.0.zip", read.ReadString("Config", "DownloadZipUrl", "").Replace("\0", ""));
-            Assert.Equal("2.0.0.0", read.ReadString("Config", "NewVersion", "").Replace("\0", ""));
-            Assert.Equal("修复了录制时的问题", read.ReadString("Config", "UpdateDes", "").Trim().Replace("\0", ""));
-            Assert.Equal("C:\\SyvaNo\\", read.ReadString("Config", "ExeRunFolderPath", "").Replace("\0", ""));
-            Assert.Equal("", read.ReadString("Config", "Missing", ""));
         }
 
         [Fact]

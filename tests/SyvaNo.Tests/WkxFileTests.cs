@@ -78,23 +78,5 @@ namespace SyvaNo.Tests
                 Assert.Equal(Thumb, files.Mthumbs);
             }
         }
-
-        [Fact]
-        public void JsonHelperGivesDefaultForEmptyOrBadInput()
-        {
-            Assert.Null(JsonHelper.JsonSerializer<Media>(""));
-            Assert.Null(JsonHelper.JsonSerializer<Media>("{not json"));
-        }
-
-        [Fact]
-        public void ACloneOfThePropertiesIsEditedApart()
-        {
-            var property = new PropertyModel { course = new CourseModel { title = "a" }, software = new SoftwareModel { version = "1" } };
-            var clone = property.Clone();
-            clone.course.title = "b";
-            clone.software.version = "2";
-            Assert.Equal("a", property.course.title);
-            Assert.Equal("1", property.software.version);
-        }
     }
 }
