@@ -42,17 +42,12 @@ namespace FenroVia.SyvaNo.Views
         }
 
         /// <summary>
-        /// 登录或更换用户：登录成功时登录窗体打开并登记新的主窗体，此窗体随之关闭
+        /// 登录或更换用户：登录窗体代替此窗体，登录成功时打开新的主窗体，关闭它则程序结束
         /// </summary>
         private void viewModel_OnLoginButtonClick(object sender, EventArgs e)
         {
-            LoginWindow window = new LoginWindow(true);
-            window.Owner = this;
-            window.ShowDialog();
-            if (MainWindowViewModel.Interaction.MainWindow != null && MainWindowViewModel.Interaction.MainWindow != this)
-            {
-                this.Close();
-            }
+            new LoginWindow(true).Show();
+            this.Close();
         }
 
         private void viewModel_OnAboutButtonClick(object sender, EventArgs e)

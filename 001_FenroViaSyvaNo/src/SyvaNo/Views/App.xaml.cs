@@ -27,6 +27,7 @@ namespace SyvaNo.Views
 
         protected override void OnStartup(StartupEventArgs e)
         {
+            AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
             bool noRun; 
             // noRun is true only when this call created the mutex. Otherwise another instance
             // already holds it, and this one exits at once.
