@@ -82,7 +82,7 @@ namespace FenroVia.SyvaNo.Helpers
             {
                 return ((byte[])part).Length;
             }
-            return file.Data != null ? file.Data.Length : new FileInfo(file.FilePath).Length;
+            return file.Data.Length;
         }
 
         static Stream OpenPart(object part)
@@ -92,7 +92,7 @@ namespace FenroVia.SyvaNo.Helpers
             {
                 return new MemoryStream((byte[])part);
             }
-            return file.Data != null ? (Stream)new MemoryStream(file.Data) : File.OpenRead(file.FilePath);
+            return new MemoryStream(file.Data);
         }
     }
 }

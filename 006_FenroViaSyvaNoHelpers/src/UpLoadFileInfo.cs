@@ -8,15 +8,13 @@ namespace FenroVia.SyvaNo.Helpers
     public class UpLoadFileInfo
     {
         /// <summary>
-        /// 上传磁盘文件
+        /// 上传磁盘文件：此时即读出内容，之后文件可删除
         /// </summary>
         /// <param name="filePath">文件路径</param>
         /// <param name="fieldName">表单字段名</param>
         public UpLoadFileInfo(string filePath, string fieldName)
+            : this(File.ReadAllBytes(filePath), Path.GetFileName(filePath), fieldName)
         {
-            FilePath = filePath;
-            FileName = Path.GetFileName(filePath);
-            FieldName = fieldName;
         }
 
         /// <summary>
@@ -33,12 +31,7 @@ namespace FenroVia.SyvaNo.Helpers
         }
 
         /// <summary>
-        /// 文件路径（上传字节时为空）
-        /// </summary>
-        public string FilePath { get; private set; }
-
-        /// <summary>
-        /// 文件内容（上传磁盘文件时为空）
+        /// 文件内容
         /// </summary>
         public byte[] Data { get; private set; }
 

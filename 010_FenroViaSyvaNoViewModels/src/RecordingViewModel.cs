@@ -734,7 +734,7 @@ namespace FenroVia.SyvaNo.ViewModels
                         if (CurrentTimeValue <= 0)
                             timeline = new Timeline() { page = ThisPageIndex, handle = "New", index = ThisPageIndex, start = CurrentTimeValue };
                         equilViewModel.Start();
-                        // INITIAL means no file has been opened yet, so a new temporary WAV is
+                        // NoStart means no file has been opened yet, so a new temporary WAV is
                         // started. Any other state resumes the existing file, so pause and restart
                         // keep one audio track.
                         if (WAVRecorder.Intance.RecordStatus == RecordStatusEnum.NoStart)

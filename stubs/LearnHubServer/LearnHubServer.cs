@@ -399,7 +399,7 @@ namespace LearnHub
                         publishedMicroId = publication.id.ToString(),
                         reviews = "",
                         reward = "0",
-                        finishedFlag = s.finishedFlag ?? "0",
+                        finishedFlag = s.finishedFlag ?? "2",
                         userId = s.id,
                         userName = s.name,
                         finishedDate = s.finishedFlag == "1" ? now : "",
@@ -432,13 +432,13 @@ namespace LearnHub
                            realMicroList = p.micros.Select(m => new { id = m.uuid, title = m.title, thumbUrl = m.thumbUrl, subjectName = m.subjectName, lessonLength = m.lessonLength }),
                            relateType = c.relateType,
                            finishedCount = c.records.Count(r => r.finishedFlag == "1").ToString(),
-                           unFinishedCount = c.records.Count(r => r.finishedFlag != "1").ToString()
+                           unFinishedCount = c.records.Count(r => r.finishedFlag == "2").ToString()
                        };
             return Ok(Page(list.Reverse(), f));
         }
 
         /// <summary>
-        /// The completion report of one class: finishedFlag "1" done, "2" partly done, else not done.
+        /// The completion report of one class: finishedFlag "1" done, "2" not done, else partly done.
         /// </summary>
         private string PublishDetail(Form f)
         {
@@ -450,8 +450,8 @@ namespace LearnHub
             return Ok(new
             {
                 finishedCount = c.records.Count(r => r.finishedFlag == "1"),
-                partFinishedCount = c.records.Count(r => r.finishedFlag == "2"),
-                unFinishedCount = c.records.Count(r => r.finishedFlag != "1" && r.finishedFlag != "2"),
+                partFinishedCount = c.records.Count(r => r.finishedFlag != "1" && r.finishedFlag != "2"),
+                unFinishedCount = c.records.Count(r => r.finishedFlag == "2"),
                 recordList = c.records
             });
         }
@@ -736,7 +736,7 @@ namespace LearnHub
         public string studentNumber { get; set; }
         /// <summary>
         /// How far the student gets with what is published (there is no student app here):
-        /// "1" done, "2" partly done, "0" not done.
+        /// "1" done, "2" not done, anything else partly done (as the class report reads it).
         /// </summary>
         public string finishedFlag { get; set; }
     }

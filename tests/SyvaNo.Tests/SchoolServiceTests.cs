@@ -50,37 +50,51 @@ namespace SyvaNo.Tests
             }
         }
 
+        /// <summary>
+        /// Sends a lesson the way MicroHandlers.UploadMicros2 does (its WkxItemClass holds a WPF
+        /// image, which Mono can't load), and deletes the file at once, as saving an edit does.
+        /// </summary>
+        private static bool Upload(string title, byte[] wkx, byte[] thumb, List<double> progress)
+        {
+            string path = Path.GetTempFileName();
+            File.WriteAllBytes(path, wkx);
+            var uploader = new HttpUploader();
+            uploader.Url = string.Format("{0}/termial/micro/uploadMicroLesson", LocationInfoModel.Host);
+            uploader.DicPostData.Add("title", title);
+            uploader.DicPostData.Add("lessonLength", "65000");
+            uploader.DicPostData.Add("userId", "1001");
+            uploader.DicPostData.Add("subjectCode", "12");
+            uploader.DicPostData.Add("subjectName", "数学");
+            uploader.LstFileInfo.Add(new UpLoadFileInfo(path, "microFile"));
+            uploader.LstFileInfo.Add(new UpLoadFileInfo(thumb, "mthumbs.png", "thumbFile"));
+            bool? success = null;
+            var done = new ManualResetEvent(false);
+            uploader.ReportProgress += (sender, value) => progress.Add(value);
+            uploader.Complete += (sender, isSuccess) => { success = isSuccess; done.Set(); };
+            uploader.Start();
+            File.Delete(path);
+            Assert.True(done.WaitOne(20000));
+            return success == true;
+        }
+
+        private static List<MicroInfo.MicroDetail> UploadedLessons()
+        {
+            return JsonHelper.JsonSerializer<JsonResultModel<List<MicroInfo.MicroDetail>>>(MicroHandlers.GetUploadMicros("1001")).data;
+        }
+
         [Fact]
         public void ALessonIsUploadedListedAssignedReviewedAndDeleted()
         {
             using (TestServer.Start())
             {
-                string wkx = Path.GetTempFileName();
-                File.WriteAllBytes(wkx, Enumerable.Range(0, 200000).Select(i => (byte)i).ToArray());
-
-                // Sent the way MicroHandlers.UploadMicros2 sends it.
-                var uploader = new HttpUploader();
-                uploader.Url = string.Format("{0}/termial/micro/uploadMicroLesson", LocationInfoModel.Host);
-                uploader.DicPostData.Add("title", "分数的意义");
-                uploader.DicPostData.Add("lessonLength", "65000");
-                uploader.DicPostData.Add("userId", "1001");
-                uploader.DicPostData.Add("subjectCode", "12");
-                uploader.DicPostData.Add("subjectName", "数学");
-                uploader.LstFileInfo.Add(new UpLoadFileInfo(wkx, "microFile"));
-                uploader.LstFileInfo.Add(new UpLoadFileInfo(new byte[] { 1, 2, 3 }, "mthumbs.png", "thumbFile"));
+                byte[] wkx = Enumerable.Range(0, 200000).Select(i => (byte)i).ToArray();
                 var progress = new List<double>();
-                bool? success = null;
-                var done = new ManualResetEvent(false);
-                uploader.ReportProgress += (sender, value) => progress.Add(value);
-                uploader.Complete += (sender, isSuccess) => { success = isSuccess; done.Set(); };
-                uploader.Start();
-                Assert.True(done.WaitOne(20000));
-                Assert.True(success);
+                Assert.True(Upload("分数的意义", wkx, new byte[] { 1, 2, 3 }, progress));
                 Assert.Equal(100, progress.Last());
 
                 var lesson = JsonHelper.JsonSerializer<JsonResultModel<List<MicroInfo.MicroDetail>>>(MicroHandlers.GetUploadMicros("1001", "分数")).data.Single();
                 Assert.Equal("65000", lesson.lessonLength);
-                Assert.Equal(File.ReadAllBytes(wkx), HttpHelper.Interaction.GetStream(lesson.httpUrl).ToArray());
+                Assert.Equal(wkx, HttpHelper.Interaction.GetStream(lesson.httpUrl).ToArray());
 
                 var arrange = new MicroInfo.ArrangeModel.Root
                 {
@@ -105,7 +119,25 @@ namespace SyvaNo.Tests
 
                 Assert.True(MicroHandlers.DeleteArrangedMicro(published.publishMicroLessonId, "2001"));
                 Assert.True(MicroHandlers.Delete(lesson.uuid, "1001"));
-                Assert.Empty(JsonHelper.JsonSerializer<JsonResultModel<List<MicroInfo.MicroDetail>>>(MicroHandlers.GetUploadMicros("1001")).data);
+                Assert.Empty(UploadedLessons());
+            }
+        }
+
+        [Fact]
+        public void AnEditedLessonReplacesTheUploadedOne()
+        {
+            using (TestServer.Start())
+            {
+                Assert.True(Upload("分数的意义", new byte[] { 4, 5, 6 }, new byte[] { 1, 2, 3 }, new List<double>()));
+
+                // As ModifyWindowViewModel.SaveEdit_Click saves an edit: the server copy goes, then
+                // the edited lesson is uploaded.
+                Assert.True(MicroHandlers.Delete(UploadedLessons().Single().uuid, "1001"));
+                Assert.True(Upload("分数的初步认识", new byte[] { 10, 11, 12 }, new byte[] { 7, 8, 9 }, new List<double>()));
+
+                var lesson = UploadedLessons().Single();
+                Assert.Equal("分数的初步认识", lesson.title);
+                Assert.Equal(new byte[] { 7, 8, 9 }, HttpHelper.Interaction.GetStream(lesson.thumbUrl).ToArray());
             }
         }
 
