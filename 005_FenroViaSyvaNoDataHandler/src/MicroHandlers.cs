@@ -2,6 +2,7 @@ using FenroVia.SyvaNo.Helpers;
 using FenroVia.SyvaNo.Models;
 using static FenroVia.SyvaNo.Models.MicroInfo;
 using System.Text;
+using System.Web;
 
 namespace FenroVia.SyvaNo.DataHandler
 {
@@ -21,7 +22,7 @@ namespace FenroVia.SyvaNo.DataHandler
         {
             string url = LocationInfoModel.ApiHost + "/res/micro/listByUser";
             string param = string.Format("userId={0}", userId);
-            if (!string.IsNullOrEmpty(title)) param += "&title=" + title;
+            if (!string.IsNullOrEmpty(title)) param += "&title=" + HttpUtility.UrlEncode(title);
             if (!string.IsNullOrEmpty(pageSize)) param += "&pageSize=" + pageSize; else param += "&pageSize="+int.MaxValue;
             if (!string.IsNullOrEmpty(pageNo)) param += "&pageNumber=" + pageNo;//分页还要上传当前书页码，不然会出错
 
@@ -81,6 +82,10 @@ namespace FenroVia.SyvaNo.DataHandler
             string url = string.Format("{0}/termial/micro/uploadMicroLesson", LocationInfoModel.Host);
             HttpUploader httpUploader = new HttpUploader();
             httpUploader.Url = url;
+            if (item.Duration == "0")
+            {
+                item.Duration = "1";
+            }
             httpUploader.DicPostData.Add("title", item.Title);
             httpUploader.DicPostData.Add("lessonLength", item.Duration);
             httpUploader.DicPostData.Add("userId", LoginUserModel.User.id);
@@ -90,10 +95,6 @@ namespace FenroVia.SyvaNo.DataHandler
             httpUploader.LstFileInfo.Add(new UpLoadFileInfo(item.BackImageArr, "mthumbs.png", "thumbFile"));
             item.CancelUpload = httpUploader.Cancel;
             item.UploadState = (int)WkxItemUploadState.Uploading;
-            if (item.Duration == "0")
-            {
-                item.Duration = "1";
-            }
             httpUploader.ReportProgress += (sender, value) =>
                 {
                     item.UploadProgress = (int)value;
@@ -130,7 +131,8 @@ namespace FenroVia.SyvaNo.DataHandler
             string jClassList = JsonHelper.JsonSerializer(model.classList);
 
             string postData = string.Format("publisherId={0}&startDate={1}&finishedDate={2}&title={3}&microList={4}&classList={5}",
-                    model.publisherId, model.startDate, model.finishedDate, model.title, jMicroList, jClassList);
+                    model.publisherId, HttpUtility.UrlEncode(model.startDate), HttpUtility.UrlEncode(model.finishedDate),
+                    HttpUtility.UrlEncode(model.title), HttpUtility.UrlEncode(jMicroList), HttpUtility.UrlEncode(jClassList));
             string jsonString = http.GetHtml(url, postData, true);
             var result = JsonHelper.JsonSerializer<JsonResultModel<string>>(jsonString);
             return result != null && result.result == "0";
@@ -206,7 +208,8 @@ namespace FenroVia.SyvaNo.DataHandler
         public static bool SendAReviews(string reviews, string microPublishId, string reward, string sid)
         {
             string url = LocationInfoModel.ApiHost + "/res/micro/saveReviews";
-            string postData = string.Format("reviews={0}&publishId={1}&reward={2}&studentList=[{3}]", reviews, microPublishId, reward, sid);
+            string postData = string.Format("reviews={0}&publishId={1}&reward={2}&studentList=[{3}]",
+                HttpUtility.UrlEncode(reviews), HttpUtility.UrlEncode(microPublishId), HttpUtility.UrlEncode(reward), HttpUtility.UrlEncode(sid));
             string jsonString = http.GetHtml(url, postData, true);
             var result = JsonHelper.JsonSerializer<JsonResultModel<string>>(jsonString);
             return result != null && result.result == "0";

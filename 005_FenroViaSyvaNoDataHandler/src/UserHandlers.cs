@@ -1,6 +1,7 @@
 using FenroVia.SyvaNo.Models;
 using System;
 using System.Collections.Generic;
+using System.Web;
 using System.Web.Security;
 using FenroVia.SyvaNo.Helpers;
 using System.Windows;
@@ -27,7 +28,7 @@ namespace FenroVia.SyvaNo.DataHandler
         {
             string url = LocationInfoModel.ApiHost + "/user/login";
             string pw = MD5Encrypt(userPassword + "{PASSWORD_SALT}");
-            string jsonString = http.GetHtml(url, string.Format("username={0}&password={1}", userName, pw), true);
+            string jsonString = http.GetHtml(url, string.Format("username={0}&password={1}", HttpUtility.UrlEncode(userName), HttpUtility.UrlEncode(pw)), true);
             return jsonString;
         }
 
@@ -41,7 +42,7 @@ namespace FenroVia.SyvaNo.DataHandler
         public string ChangePassword(string userId, string newPassword)
         {
             string url = LocationInfoModel.Host + "/user/account/profile/changePassword";
-            string jsonString = http.GetHtml(url, string.Format("userId={0}&newPassword={1}", userId, newPassword), true);
+            string jsonString = http.GetHtml(url, string.Format("userId={0}&newPassword={1}", HttpUtility.UrlEncode(userId), HttpUtility.UrlEncode(newPassword)), true);
             return jsonString;
         }
 
