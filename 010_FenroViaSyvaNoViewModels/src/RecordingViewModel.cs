@@ -590,6 +590,12 @@ namespace FenroVia.SyvaNo.ViewModels
         /// <param name="e"></param>
         void CurCanvas_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
+            // A release with no eraser command opened since the last one has nothing to close;
+            // its point would otherwise be added to the last stored command.
+            if (!isStartEraser)
+            {
+                return;
+            }
             // Clearing the flag here makes the next StrokeErasing start a new eraser command.
             isStartEraser = false;
             if (equilViewModel.CurCanvas.EditingMode == InkCanvasEditingMode.EraseByPoint)
@@ -973,9 +979,9 @@ namespace FenroVia.SyvaNo.ViewModels
                 if (!string.IsNullOrWhiteSpace(fileName))
                 {
                     var finfo = new System.IO.FileInfo(fileName);
-                    // The extension match is case-sensitive, so a file ending in ".JPG" is
-                    // ignored.
-                    if (types.Keys.Contains(finfo.Extension))
+                    // The extension is matched in lower case, so a file ending in ".JPG" is
+                    // accepted too.
+                    if (types.Keys.Contains(finfo.Extension.ToLower()))
                     {
                         // Index -2 marks a custom cover from disk. It is accepted at save, unlike
                         // the -1 placeholder.
@@ -1273,11 +1279,13 @@ namespace FenroVia.SyvaNo.ViewModels
                 WAVRecorder.Intance.StopAndSave();
                 if (System.IO.File.Exists(mediaFilePath)) WAVRecorder.Intance.WavToMp3(mediaFilePath, newmediaorg);
 
-                mediaFilePath = mediadir + "\\media_resources.mp3";//录制的音频文件
+                // The packed copy gets its own name, so a later save still converts the recorded
+                // WAV and not this file, which goes with the working folder.
+                string mediaFile = mediadir + "\\media_resources.mp3";//录制的音频文件
                 if (System.IO.File.Exists(newmediaorg))
                 {
-                    System.IO.File.Copy(newmediaorg, mediaFilePath);
-                    System.Diagnostics.Debug.WriteLine("wkx:复制音频文件到wkx打包目录:" + mediaFilePath);
+                    System.IO.File.Copy(newmediaorg, mediaFile);
+                    System.Diagnostics.Debug.WriteLine("wkx:复制音频文件到wkx打包目录:" + mediaFile);
                 }
 
                 //强制生成是一个时间轴恢复主时间轴
@@ -1299,7 +1307,9 @@ namespace FenroVia.SyvaNo.ViewModels
                             // captured at. They are rescaled here to the final canvas size. For
                             // example, cX 200 captured on an 800-wide page becomes 300 on a
                             // 1200-wide canvas. PenSize follows the width ratio only. A pageWidth
-                            // of 0 would turn the values into infinity or NaN.
+                            // of 0 would turn the values into infinity or NaN. The point then
+                            // carries the canvas size, so a later save or redraw does not scale it
+                            // again.
                             foreach (var pointStyle in c.eventArgs.points)//点数据重新整理下相对与新分辨率的值
                             {
                                 PointStyle po = pointStyle;
@@ -1308,6 +1318,8 @@ namespace FenroVia.SyvaNo.ViewModels
                                 po.pX = (Math.Round(po.pX * (equilViewModel.InkCanvasSizeAfter.Width / po.pageWidth), 5));
                                 po.pY = (Math.Round(po.pY * (equilViewModel.InkCanvasSizeAfter.Height / po.pageHeight), 5));
                                 po.PenSize = Math.Round(po.PenSize * (equilViewModel.InkCanvasSizeAfter.Width / po.pageWidth), 5);
+                                po.pageWidth = equilViewModel.InkCanvasSizeAfter.Width;
+                                po.pageHeight = equilViewModel.InkCanvasSizeAfter.Height;
                             }
                         }
                         if (c.eventArgs.erasers != null && c.eventArgs.erasers.Count > 0)
@@ -1320,6 +1332,8 @@ namespace FenroVia.SyvaNo.ViewModels
                                 po.pX = (Math.Round(po.pX * (equilViewModel.InkCanvasSizeAfter.Width / po.pageWidth), 5));
                                 po.pY = (Math.Round(po.pY * (equilViewModel.InkCanvasSizeAfter.Height / po.pageHeight), 5));
                                 po.PenSize = Math.Round(po.PenSize * (equilViewModel.InkCanvasSizeAfter.Width / po.pageWidth), 5);
+                                po.pageWidth = equilViewModel.InkCanvasSizeAfter.Width;
+                                po.pageHeight = equilViewModel.InkCanvasSizeAfter.Height;
                             }
                         }
                     }
@@ -1519,6 +1533,15 @@ namespace FenroVia.SyvaNo.ViewModels
                     // The deleted page's timelines are removed too, so playback never flips to a
                     // missing page.
                     media.timelines.RemoveAll(c => c.index == ThisPageIndex);
+                    // With no page after it, the page before it is shown, or the cover once no
+                    // page is left, so the current index always names a page.
+                    if (page != null && nextPageIndex == 0)
+                    {
+                        if (media.pages.Count > 0)
+                            nextPageIndex = media.pages.Last().index;
+                        else
+                            CoverPageClick(sender, e);
+                    }
                     ChangeNextPage(nextPageIndex);
                 }
             }
@@ -1693,10 +1716,14 @@ namespace FenroVia.SyvaNo.ViewModels
         /// <param name="index"></param>
         private void RefreshPage(int index)
         {
-            // The index must name an existing page that has a thumbnail, because both lookups
-            // below dereference their result without a check.
+            // An index with no page, such as the cover's -1 when the canvas is resized, leaves
+            // the view as it is. A page must have a thumbnail, because that lookup is not checked.
             ThisPageIndex = index;
             Page page = media.pages.Where(c => c.index == index).FirstOrDefault();
+            if (page == null)
+            {
+                return;
+            }
             BackImageSource = new ImageModel() { Image = page.background, Index = index, Thumb = page.background };
             index = index - 1;
             PageImageList.Where(c => c.Index == index).FirstOrDefault().Thumb = page.background;
@@ -1789,6 +1816,10 @@ namespace FenroVia.SyvaNo.ViewModels
                 timeline.end = CurrentTimeValue;
                 media.timelines.Add(timeline);
             }
+            // The save closes the open timeline and opens none, so it is let go here and not
+            // added again by the next save or page change.
+            if (IsSave)
+                timeline = null;
             // An entry for this page with start 0 and end 0 counts as an open placeholder, so no
             // second timeline is opened for it.
             if (IsSave || media.timelines.Where(c => c.index == index && c.start == 0 && c.end == 0).FirstOrDefault() != null)
