@@ -142,6 +142,10 @@ namespace FenroVia.SyvaNo.ViewModels
 
         string deleteLock = "";
         /// <summary>
+        /// 加载次数，只有最后一次加载的结果加入列表
+        /// </summary>
+        int loadCount = 0;
+        /// <summary>
         /// 根据班级Id列表，更新微课列表
         /// </summary>
         private void ChangeMsgList(DataItem classItem)
@@ -152,6 +156,7 @@ namespace FenroVia.SyvaNo.ViewModels
                 return;
             }
             Msglist.Clear();
+            int load = ++loadCount;
             MainWindowViewModel.Interaction.SetLoadingVisbility(true);
             ThreadPool.QueueUserWorkItem(c =>
             {
@@ -182,7 +187,8 @@ namespace FenroVia.SyvaNo.ViewModels
                     };
                     Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
-                        Msglist.Add(model);
+                        // 已切换班级或再次刷新时，丢弃旧加载的结果
+                        if (load == loadCount) Msglist.Add(model);
                     }));
                 }
                 items.Clear();

@@ -71,8 +71,8 @@ namespace FenroVia.SyvaNo.ViewModels
                 _objIniFile.WriteString("Config", "UpdateDes", updateModel.description.Trim());
                 _objIniFile.WriteString("Config", "ExeRunFolderPath", baseDir);
                 _objIniFile.WriteString("Config", "ReleaseDate", updateModel.releaseDate);
-                File.Copy("ICSharpCode.SharpZipLib.dll", unpackDir + "ICSharpCode.SharpZipLib.dll", true);
-                File.Copy("update.exe", unpackDir + "update.exe", true);
+                File.Copy(Path.Combine(baseDir, "ICSharpCode.SharpZipLib.dll"), unpackDir + "ICSharpCode.SharpZipLib.dll", true);
+                File.Copy(Path.Combine(baseDir, "update.exe"), unpackDir + "update.exe", true);
                 Process.Start(unpackDir + "update.exe");
                 Application.Current.Shutdown();
             }

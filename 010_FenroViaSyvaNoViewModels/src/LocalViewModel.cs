@@ -38,6 +38,11 @@ namespace FenroVia.SyvaNo.ViewModels
         private ObservableCollection<WkxItemClass> msglist = new ObservableCollection<WkxItemClass>();
 
         /// <summary>
+        /// 刷新得到的全部微课项，搜索从这里查找
+        /// </summary>
+        private List<WkxItemClass> allList = new List<WkxItemClass>();
+
+        /// <summary>
         /// 微课项集合
         /// </summary>
         public ObservableCollection<WkxItemClass> Msglist
@@ -230,41 +235,55 @@ namespace FenroVia.SyvaNo.ViewModels
 
             if (r == true)
             {
+                // Snapshots the checked items first, here on the UI thread, because removing from
+                // Msglist while enumerating it, or a refresh refilling it meanwhile, would throw.
+                var deleteitems = Msglist.Where(c => c.IsChecket).ToList();
                 ThreadPool.QueueUserWorkItem((s) =>
                 {
-                    // Snapshots the checked items first, because removing from Msglist while
-                    // enumerating it would throw.
-                    var deleteitems = Msglist.Where(c => c.IsChecket).ToList();
                     foreach (var model in deleteitems)
                     {
                         if (model.IsChecket)
                         {
-                            #region 删除文件
-                            string path = model.FilePath;
-                            if (File.Exists(path))
+                            try
                             {
-                                File.Delete(path);
+                                #region 删除文件
+                                string path = model.FilePath;
+                                if (File.Exists(path))
+                                {
+                                    File.Delete(path);
+                                }
+                                // Side files share the lesson's directory and base name, with .json
+                                // and .png extensions. For example, C:\w\a.wkx pairs with C:\w\a.json
+                                // and C:\w\a.png.
+                                string jsonpath = Path.GetDirectoryName(path) + "\\" + Path.GetFileNameWithoutExtension(path) + ".json";
+                                string imgpath = Path.GetDirectoryName(path) + "\\" + Path.GetFileNameWithoutExtension(path) + ".png";
+                                if (File.Exists(jsonpath))
+                                {
+                                    File.Delete(jsonpath);
+                                }
+                                if (File.Exists(imgpath))
+                                {
+                                    File.Delete(imgpath);
+                                }
+                                #endregion
                             }
-                            // Side files share the lesson's directory and base name, with .json
-                            // and .png extensions. For example, C:\w\a.wkx pairs with C:\w\a.json
-                            // and C:\w\a.png.
-                            string jsonpath = Path.GetDirectoryName(path) + "\\" + Path.GetFileNameWithoutExtension(path) + ".json";
-                            string imgpath = Path.GetDirectoryName(path) + "\\" + Path.GetFileNameWithoutExtension(path) + ".png";
-                            if (File.Exists(jsonpath))
+                            catch (Exception ex)
                             {
-                                File.Delete(jsonpath);
+                                // 文件被占用等删除失败时，提示并保留该项
+                                string message = ex.Message;
+                                Application.Current.Dispatcher.Invoke(new Action(() =>
+                                {
+                                    MessageBoxWindow.ShowBox("删除失败：" + message);
+                                }));
+                                continue;
                             }
-                            if (File.Exists(imgpath))
-                            {
-                                File.Delete(imgpath);
-                            }
-                            #endregion
                             var removed = model;
                             // The collection is bound to the view, so each removal is marshalled
                             // to the UI thread, after its files are gone.
                             Application.Current.Dispatcher.Invoke(new Action(() =>
                             {
                                 Msglist.Remove(removed);
+                                allList.Remove(removed);
                             }));
                         }
                     }
@@ -297,17 +316,17 @@ namespace FenroVia.SyvaNo.ViewModels
                 this.IsOnUploading = !this.IsOnUploading;
                 return;
             }
+            // Runs on a pool thread, so it reads a copy of Msglist taken here on the UI thread; a
+            // refresh or search that clears the collection meanwhile does not change the copy.
+            var list = Msglist.ToList();
             ThreadPool.QueueUserWorkItem((s) =>
             {
                 MicroHandlers handlers = new MicroHandlers();
-                // Runs on a pool thread while reading Msglist by index. A refresh or search that
-                // clears the collection on the UI thread at the same moment changes Count during
-                // the loop.
-                for (int i = 0; i < Msglist.Count; i++)
+                for (int i = 0; i < list.Count; i++)
                 {
-                    if (Msglist[i].IsChecket)
+                    if (list[i].IsChecket)
                     {
-                        WkxItemClass model = Msglist[i];
+                        WkxItemClass model = list[i];
                         model.IsUploading = true;
                         model.IsChecket = true;
                         model.UploadState = 0;
@@ -322,19 +341,18 @@ namespace FenroVia.SyvaNo.ViewModels
                 while (true)
                 {//阻塞当前线程->直到所有选择微课都被上传为止
                     checktCount = 0;
-                    for (int i = 0; i < Msglist.Count; i++)
+                    for (int i = 0; i < list.Count; i++)
                     {
-                        if (Msglist[i].IsChecket)
+                        if (list[i].IsChecket)
                         {
-                            if (Msglist[i].UploadState != 1)
+                            if (list[i].UploadState != 1)
                             { checktCount++; }
                         }
                     }
-                    // Both counts are taken over the live collection in separate passes, so an
-                    // item removed or unchecked between them shifts both sides. With three checked
-                    // items where one is at state 1, the counts are 2 and 3, and the loop keeps
-                    // waiting.
-                    if (checktCount == (from p in Msglist where p.IsChecket select p).Count())
+                    // Both counts are taken over the copy in separate passes, so an item
+                    // unchecked between them shifts both sides. With three checked items where
+                    // one is at state 1, the counts are 2 and 3, and the loop keeps waiting.
+                    if (checktCount == (from p in list where p.IsChecket select p).Count())
                     {
                         Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
@@ -369,6 +387,7 @@ namespace FenroVia.SyvaNo.ViewModels
                     Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
                         Msglist.Clear();
+                        allList.Clear();
                     }));
 
                     var getfiles = LocationHandlers.Interaction.GetLocationWkxFilePaths();
@@ -400,6 +419,7 @@ namespace FenroVia.SyvaNo.ViewModels
                         Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
                             Msglist.Add(model);
+                            allList.Add(model);
                         }));
                     });
                     getfiles.Clear();
@@ -439,10 +459,9 @@ namespace FenroVia.SyvaNo.ViewModels
         {
             if (Msglist == null)
                 return;
-            // Filters the current contents in place, so repeated searches narrow the list further.
-            // Only a refresh brings removed items back. Contains is case-sensitive and throws if a
-            // Title is null.
-            List<WkxItemClass> t = Msglist.Where(c => c.Title.Contains(text)).ToList();
+            // Filters the full list of the last refresh, so an empty text shows every item again.
+            // Contains is case-sensitive; an item without a Title never matches.
+            List<WkxItemClass> t = allList.Where(c => c.Title != null && c.Title.Contains(text)).ToList();
             Msglist.Clear();
             t.ForEach(c => Msglist.Add(c));
         }
@@ -462,7 +481,11 @@ namespace FenroVia.SyvaNo.ViewModels
             {
                 // Any decode failure falls back to the bundled default background instead of
                 // leaving the item without an image.
-                return new BitmapImage(new Uri("pack://application:,,,/Images/Image/testback.png"));
+                // Frozen like the decoded image, since it is created on the refresh's pool thread
+                // and bound on the UI thread.
+                var image = new BitmapImage(new Uri("pack://application:,,,/Images/Image/testback.png"));
+                image.Freeze();
+                return image;
             }
         }
 

@@ -200,6 +200,8 @@ namespace FenroVia.SyvaNo.ViewModels
                 {
                     model.BackImage = beforeImage;
                     MessageBoxWindow.ShowBox("修改失败！");
+                    if (!model.IsEdit)
+                        File.WriteAllBytes(model.FilePath, Time);
                 }
             }
             catch

@@ -8,6 +8,8 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using System.Reflection;
 using System.ComponentModel;
+using System.Runtime.CompilerServices;
+using System.Runtime.Remoting.Messaging;
 
 #endregion
 
@@ -73,7 +75,7 @@ namespace FenroVia.SyvaNo.ViewModels.MvvmFrame
 
         /// <summary>
         /// Strips the four-character accessor prefix, e.g. "set_IsBusy" becomes "IsBusy"; any other
-        /// method name throws, so SetProperty must be called directly from a property accessor.
+        /// method name throws.
         /// </summary>
         private static string GetProperyName(string methodName)
         {
@@ -86,18 +88,15 @@ namespace FenroVia.SyvaNo.ViewModels.MvvmFrame
 
         /// <summary>
         /// Returns false and raises nothing when the values are equal; otherwise stores the value
-        /// and raises PropertyChanged under the name of the calling property.
+        /// and raises PropertyChanged under the name of the calling property, which the compiler
+        /// passes in as propertyName.
         /// </summary>
-        protected bool SetProperty<T>(ref T storage, T value)
+        protected bool SetProperty<T>(ref T storage, T value, [CallerMemberName] string propertyName = null)
         {
             if (object.Equals(storage, value))
             { return false; }
 
             storage = value;
-            // Frame 1 is the caller, the property setter. If the JIT inlines that setter, the
-            // frame belongs to another method and the name lookup can throw or give the wrong
-            // name.
-            string propertyName = GetProperyName(new StackTrace(true).GetFrame(1).GetMethod().Name);
             this.OnPropertyChanged(propertyName);
 
             return true;
@@ -107,7 +106,7 @@ namespace FenroVia.SyvaNo.ViewModels.MvvmFrame
         /// With isCheckEquals false, the value is stored and the event is raised even when it
         /// equals the old value, which forces bindings to refresh.
         /// </summary>
-        protected bool SetProperty<T>(ref T storage, T value, bool isCheckEquals)
+        protected bool SetProperty<T>(ref T storage, T value, bool isCheckEquals, [CallerMemberName] string propertyName = null)
         {
 
             if (isCheckEquals)
@@ -115,7 +114,6 @@ namespace FenroVia.SyvaNo.ViewModels.MvvmFrame
                 { return false; }
 
             storage = value;
-            string propertyName = GetProperyName(new StackTrace(true).GetFrame(1).GetMethod().Name);
 
             this.OnPropertyChanged(propertyName);
 
@@ -278,8 +276,8 @@ namespace FenroVia.SyvaNo.ViewModels.MvvmFrame
             //异步开启数据加载线程
             Action task2 = new Action(this.InitData);
             // BeginInvoke runs InitData on a thread-pool thread, so InitData must not touch UI
-            // objects directly. The callback delegate goes in as AsyncState only, and EndInvoke is
-            // never called, so an exception from InitData is not surfaced here.
+            // objects directly. The callback delegate goes in as AsyncState only; OnInitDataComplete
+            // calls EndInvoke, which rethrows an exception from InitData.
             task2.BeginInvoke(new AsyncCallback(OnInitDataComplete), callback);
             
                 
@@ -291,10 +289,12 @@ namespace FenroVia.SyvaNo.ViewModels.MvvmFrame
 
         /// <summary>
         /// Runs on the pool thread, so InitDataComplete handlers have to marshal to the dispatcher
-        /// before updating the UI.
+        /// before updating the UI. An exception from InitData is rethrown here by EndInvoke, and
+        /// InitDataComplete is then not raised.
         /// </summary>
         private void OnInitDataComplete(IAsyncResult ir)
         {
+            ((Action)((AsyncResult)ir).AsyncDelegate).EndInvoke(ir);
             if (InitDataComplete != null)
             {
                 InitDataComplete(ir);
