@@ -491,6 +491,10 @@ namespace FenroVia.ADSL.EquilHandler
         public void SetCalibration(Window owner)
         {
             isSetCalibration = true;
+            // The new window asks for the top point first, so the clicks start over too, also
+            // after an earlier calibration that ended with the bottom point.
+            clickIndex = -1;
+            penCalibrationStatus = PenCalibrationStatus.CalTop;
             // The window is also stored as the ICalibration that WindowProc drives. From here on,
             // pen messages go to calibration and not to the Received event.
             CalirationWindow MessageBox = new CalirationWindow();
