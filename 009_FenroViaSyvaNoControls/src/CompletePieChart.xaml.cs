@@ -306,9 +306,9 @@ namespace FenroVia.SyvaNo.Controls
                 pushOutAnimation.Duration = new Duration(TimeSpan.FromMilliseconds(timeMs));
                 // Scale around the label's centre so it grows in place.
                 tbk.RenderTransformOrigin = new Point(0.5, 0.5);
-                // A fresh transform starts at scale 1, so every animation begins from 1 rather
-                // than the label's current scale.
-                ScaleTransform scaleTransform = new ScaleTransform();
+                // The label's scale transform is kept, so each animation runs from the current
+                // scale; a fresh one starts at 1.
+                ScaleTransform scaleTransform = tbk.RenderTransform as ScaleTransform ?? new ScaleTransform();
                 tbk.RenderTransform = scaleTransform;
                 // The same animation drives both axes so the label scales uniformly.
                 scaleTransform.BeginAnimation(ScaleTransform.ScaleXProperty, pushOutAnimation);

@@ -96,8 +96,8 @@ namespace FenroVia.SyvaNo.Controls
         public void clearvisual()
         {
             // CloseRender clears the stored points and curves, then Clear drops every layer,
-            // including the one CloseRender just added. DrawNewGeometry recreates a layer on
-            // demand.
+            // including the one CloseRender just added. DrawNewLine and DrawNewGeometry recreate a
+            // layer on demand.
             if (_children.Count > 0)
                 CloseRender();
             _children.Clear();
@@ -130,6 +130,8 @@ namespace FenroVia.SyvaNo.Controls
         /// <param name="point2"></param>
         public void DrawNewLine(Point point1, Point point2)
         {
+            if (!(_children.Count > 0))
+                OpenRender();//没有层，开启层
             points.Add(new Point[] { point1, point2 });
             Debug.WriteLine("dbg:绘制一条线points数量:" + points.Count + " *** p1:" + point1.X + "," + point1.Y + "---p2:" + point2.X + "," + point2.Y);
             // RenderOpen discards the layer's previous content, so every stored segment is redrawn
@@ -200,9 +202,9 @@ namespace FenroVia.SyvaNo.Controls
                     if (_children.Count > 0)
                         _children.Remove(DrawVisual);
                     ob = new DrawingVisual();
-                    // The new empty layer is appended, so it becomes layer 0 only when no other
-                    // visuals remain.
-                    addvisual(ob);
+                    // The new empty layer goes in at index 0, so it is the one drawn into next even
+                    // when the caller has added the finished layer back.
+                    _children.Insert(0, ob);
 
                     return drawingVisual;
                 }

@@ -54,7 +54,10 @@ namespace FenroVia.SyvaNo.Controls
             if (picklistBox != null)
             {
                 // ItemsSource items must all be PieChartModel, or the cast in the foreach throws.
-                foreach (PieChartModel item in picklistBox.ItemsSource)
+                // The data is rebuilt from ItemsSource, so a second toggle adds no item twice, and
+                // no ItemsSource yet gives no items.
+                picklistBox.PieChartData.Clear();
+                foreach (PieChartModel item in picklistBox.ItemsSource ?? new PieChartModel[0])
                 {
                     picklistBox.PieChartData.Add(item);
                 }
@@ -94,9 +97,8 @@ namespace FenroVia.SyvaNo.Controls
                     DoubleCollection temp3 = new DoubleCollection { (pieChartData[i].Length - pieChartData[i].Thickness) * (pieChartData[i].Value / sum) / (pieChartData[i].Thickness) * Math.PI, 1000 };
                     pieChartData[i].StrokeDashArray = temp3;
                     pieChartData[i].Angle = angle;
-                    // The cast truncates each slice's sweep to whole degrees before the next start
-                    // angle is taken.
-                    angle += (int)(pieChartData[i].Value / sum * 360);
+                    // The next slice starts where this slice's dash ends.
+                    angle += pieChartData[i].Value / sum * 360;
                 }
             }
         }

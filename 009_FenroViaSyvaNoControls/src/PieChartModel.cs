@@ -12,8 +12,7 @@ namespace FenroVia.SyvaNo.Controls
     {
         #region 字段
         /// <summary>
-        /// The setters below raise no PropertyChanged, so bindings read these values only when they
-        /// are first evaluated.
+        /// The setters below raise PropertyChanged, so the drawn rings follow each recompute.
         /// </summary>
         private SolidColorBrush brush1;
         private double thickness1;
@@ -24,18 +23,18 @@ namespace FenroVia.SyvaNo.Controls
         #endregion
 
         #region 属性
-        public SolidColorBrush Brush { get => brush1; set => brush1 = value; }
-        public double Thickness { get => thickness1; set => thickness1 = value; }
-        public int Value { get => value1; set => value1 = value; }
-        public DoubleCollection StrokeDashArray { get => strokeDashArray1; set => strokeDashArray1 = value; }
+        public SolidColorBrush Brush { get => brush1; set { brush1 = value; OnPropertyChanged("Brush"); } }
+        public double Thickness { get => thickness1; set { thickness1 = value; OnPropertyChanged("Thickness"); } }
+        public int Value { get => value1; set { value1 = value; OnPropertyChanged("Value"); } }
+        public DoubleCollection StrokeDashArray { get => strokeDashArray1; set { strokeDashArray1 = value; OnPropertyChanged("StrokeDashArray"); } }
         /// <summary>
         /// Outer diameter of this slice's ring, in device-independent pixels.
         /// </summary>
-        public double Length { get => length1; set => length1 = value; }
+        public double Length { get => length1; set { length1 = value; OnPropertyChanged("Length"); } }
         /// <summary>
         /// Start rotation of the slice in degrees; -90 is the top.
         /// </summary>
-        public double Angle { get => angle; set => angle = value; }
+        public double Angle { get => angle; set { angle = value; OnPropertyChanged("Angle"); } }
         #endregion
 
         #region  事件

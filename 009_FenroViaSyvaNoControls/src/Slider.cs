@@ -85,10 +85,11 @@ namespace FenroVia.SyvaNo.Controls
         protected override Size MeasureOverride(Size constraint)
         {
             // Zero itemWidth makes this division infinite, so itemWidth must be set before layout.
-            var cross = Math.Floor(constraint.Width / itemWidth);//一行item数目
-            var lines = 2;//行数
-            // Width is whole viewport widths per page at two rows per page: 30 items, 10 per row,
-            // gives ceil(30/20)=2 pages, 2 × constraint width.
+            // A page narrower than one item still holds one item.
+            var cross = Math.Max(1, Math.Floor(constraint.Width / itemWidth));//一行item数目
+            var lines = 1;//行数
+            // Width is whole viewport widths per page at one row per page, as ArrangeOverride
+            // places them: 30 items, 10 per row, gives ceil(30/10)=3 pages, 3 × constraint width.
             Size size = new Size(Math.Ceiling(InternalChildren.Count / (cross * lines)) * constraint.Width, constraint.Height);
             var lastsize = new Size((size.Width) * InternalChildren.Count, constraint.Height);
 
@@ -118,9 +119,8 @@ namespace FenroVia.SyvaNo.Controls
         /// <returns>返回的大小将用于摆放元素</returns>
         protected override Size ArrangeOverride(Size arrangeSize)
         {
-            int cross = (int)Math.Floor(viewport.Width / itemWidth);
-            // Page count here uses one row per page, unlike the two rows in MeasureOverride, and
-            // it caps GoNext.
+            int cross = Math.Max(1, (int)Math.Floor(viewport.Width / itemWidth));
+            // Page count here uses one row per page, as in MeasureOverride, and it caps GoNext.
             page = (int)Math.Ceiling(((decimal)InternalChildren.Count / cross));
             int pages = 0;
             try
