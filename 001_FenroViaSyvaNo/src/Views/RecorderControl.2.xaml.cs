@@ -40,17 +40,20 @@ namespace FenroVia.SyvaNo.Views
             // Both the old and new canvas sizes are stored before the page is rebuilt.
             equilViewModel.InkCanvasSizeBefore = e.PreviousSize;
             equilViewModel.InkCanvasSizeAfter = e.NewSize;
-            // Strokes are cleared and the page redrawn only when the media has pages.
-            if (viewModel.Media.pages != null)
+            // Strokes are cleared and the page redrawn only when the media has pages. A hidden
+            // control has no view model and no page to redraw.
+            if (viewModel != null && viewModel.Media.pages != null)
             {
                 equilViewModel.CurCanvas.Strokes.Clear();
                 // The hop through the thread pool and back to the dispatcher makes RefreshCurPage
-                // run later on the UI thread, not inside this SizeChanged call.
+                // run later on the UI thread, not inside this SizeChanged call; by then the control
+                // may have been hidden.
                 System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback((object ee) =>
                 {
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
-                        viewModel.RefreshCurPage();
+                        if (viewModel != null)
+                            viewModel.RefreshCurPage();
                     }));
                 }));
             }
