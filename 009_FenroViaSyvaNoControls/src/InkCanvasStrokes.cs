@@ -120,10 +120,11 @@ namespace FenroVia.SyvaNo.Controls
         {
             var inkRec = new List<Point>();
             inkRec.Add(p1);
+            inkRec.Add(new Point(p2.X, p1.Y));
             inkRec.Add(p2);
-            // The two points form an eraser path, and ink along the line from p1 to p2 swept by
-            // EraserShape is erased. This is not a rectangle.
-            inkCanv.Strokes.Erase(inkRec, inkCanv.EraserShape);
+            inkRec.Add(new Point(p1.X, p2.Y));
+            // The two points are opposite corners of the box, and the ink inside it is erased.
+            inkCanv.Strokes.Erase(inkRec);
         }
         #endregion
     }

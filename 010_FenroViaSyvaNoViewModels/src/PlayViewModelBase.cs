@@ -407,7 +407,7 @@ namespace FenroVia.SyvaNo.ViewModels
                 // The first point of an erase carries the end of the previous erase as its p
                 // point, so only its own position is erased.
                 Point from = p.EventType == 1 ? new Point(p.cX, p.cY) : new Point(p.pX, p.pY);
-                ink.EraserSelect(from, new Point(p.cX, p.cY));
+                surface.Strokes.Erase(new[] { from, new Point(p.cX, p.cY) }, surface.EraserShape);
             }
             else if (p.EventType == 1)
             {
