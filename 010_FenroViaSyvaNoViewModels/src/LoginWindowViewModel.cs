@@ -112,11 +112,16 @@ namespace FenroVia.SyvaNo.ViewModels
         public event EventHandler OnLoginSuccess;
 
         /// <summary>
+        /// 账户选中、删除的处理（AccountInfo的事件是静态的，窗口关闭时由RemoveAccountHandlers移除）
+        /// </summary>
+        private EventHandler accountSelected, accountDelete;
+
+        /// <summary>
         /// 下拉框列表中选中{美化}
         /// </summary>
         private void Initial()
         {
-            AccountInfo.Selected += (sender, e) =>
+            accountSelected = (sender, e) =>
             {
                 var a = sender as AccountInfo;
                 if (a != null)
@@ -133,7 +138,7 @@ namespace FenroVia.SyvaNo.ViewModels
                 IsPopupOpen = false;
             };
 
-            AccountInfo.Delete += (sender, e) =>
+            accountDelete = (sender, e) =>
             {
                 var item = sender as AccountInfo;
                 if (item != null)
@@ -143,6 +148,8 @@ namespace FenroVia.SyvaNo.ViewModels
                 }
                 ShowFirstAccount();
             };
+            AccountInfo.Selected += accountSelected;
+            AccountInfo.Delete += accountDelete;
 
             // Host and ApiHost are overridden from the ini file. Missing keys keep the current
             // defaults.
@@ -152,6 +159,15 @@ namespace FenroVia.SyvaNo.ViewModels
                 LocationInfoModel.Host = ini.ReadString("Config", "Host", LocationInfoModel.Host);
                 LocationInfoModel.ApiHost = ini.ReadString("Config", "ApiHost", LocationInfoModel.ApiHost);
             }
+        }
+
+        /// <summary>
+        /// 移除本实例对AccountInfo静态事件的处理，登录窗口关闭时调用
+        /// </summary>
+        public void RemoveAccountHandlers()
+        {
+            AccountInfo.Selected -= accountSelected;
+            AccountInfo.Delete -= accountDelete;
         }
         #endregion
 
@@ -221,13 +237,16 @@ namespace FenroVia.SyvaNo.ViewModels
                         model.data.schoolId = result.data[0].id;
                     }
 
-                    // Any earlier entry for the same user name is removed before the fresh one is
-                    // added, so each name appears once in the list.
-                    var lastuser = AccountList.Where(c => c.UserName == this.UserName).FirstOrDefault();
-                    if (AccountList.Contains(lastuser))
+                    // Any earlier entry for the same user name is removed on the UI thread, and
+                    // finished, before the fresh one is added, so each name appears once in the list.
+                    Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
-                        Application.Current.Dispatcher.BeginInvoke(new Action(() => { AccountList.Remove(lastuser); }));
-                    }
+                        var lastuser = AccountList.Where(c => c.UserName == this.UserName).FirstOrDefault();
+                        if (AccountList.Contains(lastuser))
+                        {
+                            AccountList.Remove(lastuser);
+                        }
+                    }));
                     // The password is stored only when remember-password is on; otherwise an empty
                     // string is kept.
                     var model2 = new AccountInfo()
@@ -239,9 +258,9 @@ namespace FenroVia.SyvaNo.ViewModels
                         Password = (IsRemember ? this.UserPassword : ""),
                         IconBytes = ImageHelper.MakeThumbnail(model.data.IconBytes, "H")
                     };
-                    // AccountList is bound to the UI, so changes to it go through the dispatcher.
-                    Application.Current.Dispatcher.Invoke(new Action(() => { AccountList.Add(model2); }));
-                    SaveAccountLIst();
+                    // AccountList is bound to the UI, so changes to it, and the save that reads it,
+                    // go through the dispatcher.
+                    Application.Current.Dispatcher.Invoke(new Action(() => { AccountList.Add(model2); SaveAccountLIst(); }));
 
                     LoginUserModel.User = model.data;
 

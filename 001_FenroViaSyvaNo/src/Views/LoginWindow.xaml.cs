@@ -33,6 +33,7 @@ namespace FenroVia.SyvaNo.Views
             viewModel.OnLoginError += new EventHandler<StringEventArgs>(viewModel_OnLoginError);
             viewModel.OnLoginSuccess += new EventHandler(viewModel_OnLoginSuccess);
             this.KeyDown +=new KeyEventHandler(LoginWindow_KeyDown);
+            this.Closed += new EventHandler(LoginWindow_Closed);
             this.DataContext = viewModel;
         }
 
@@ -55,7 +56,16 @@ namespace FenroVia.SyvaNo.Views
             viewModel.OnLoginError += new EventHandler<StringEventArgs>(viewModel_OnLoginError);
             viewModel.OnLoginSuccess += new EventHandler(viewModel_OnLoginSuccess);
             this.KeyDown += new KeyEventHandler(LoginWindow_KeyDown);
+            this.Closed += new EventHandler(LoginWindow_Closed);
             this.DataContext = viewModel;
+        }
+
+        /// <summary>
+        /// 窗口关闭后视图模型不再处理账户的选中与删除（那两个事件是静态的）
+        /// </summary>
+        private void LoginWindow_Closed(object sender, EventArgs e)
+        {
+            viewModel.RemoveAccountHandlers();
         }
 
         private void LoginWindow_Loaded(object sender, RoutedEventArgs e)

@@ -47,6 +47,10 @@ namespace MicroRecorder.ViewModels
         /// 是否正在加载
         /// </summary>
         private bool _isListLoading = false;
+        /// <summary>
+        /// 当前列表的搜索标题，翻页时沿用
+        /// </summary>
+        private string searchTitle = string.Empty;
 
         #endregion
 
@@ -307,6 +311,7 @@ namespace MicroRecorder.ViewModels
             // new search always starts from the first page.
             Msglist.Clear();
             CurrentPageNo = 1;
+            searchTitle = title;
             MainWindowViewModel.Interaction.SetLoadingVisbility(true);
             ThreadPool.QueueUserWorkItem(d =>
             {
@@ -513,19 +518,18 @@ namespace MicroRecorder.ViewModels
             {
                 // Fires only at the bottom of a list that can scroll, so a list shorter than the
                 // view never loads a second page.
-                if (scrollViewer.ScrollableHeight > 0 && scrollViewer.VerticalOffset >= scrollViewer.ScrollableHeight)
+                // While a page is loading, further scroll events start no other load.
+                if (scrollViewer.ScrollableHeight > 0 && scrollViewer.VerticalOffset >= scrollViewer.ScrollableHeight && !this.IsListLoading)
                 {
                     this.IsListLoading = true;
-                    // Nothing stops a second scroll event from queuing another load while one is
-                    // running, so pages can be requested more than once.
                     ThreadPool.QueueUserWorkItem(new WaitCallback(d =>
                     {
                         // The page number moves forward before the fetch, so an empty or failed
                         // page is skipped on the next scroll.
                         CurrentPageNo += 1;
-                        // Later pages are fetched with an empty title, so paging ignores any
-                        // active search text.
-                        var items = GetUploadedMicros(LoginUserModel.User.id, string.Empty, _pageSize.ToString(), _currentPageNo.ToString());
+                        // Later pages are fetched with the title of the current search, so they
+                        // continue its results.
+                        var items = GetUploadedMicros(LoginUserModel.User.id, searchTitle, _pageSize.ToString(), _currentPageNo.ToString());
                         if (items != null && items.Count > 0)
                         {
                             items.ForEach(t =>
