@@ -230,9 +230,9 @@ namespace FenroVia.SyvaNo.ViewModels
 
                     str = Interaction.GetSchoolInfo(model.data.id);
                     var result = JsonHelper.JsonSerializer<JsonResultModel<List<SchoolInfoModel>>>(str);
-                    // Only the first school in the reply is used. If the request fails, schoolId
-                    // keeps the value from the login reply.
-                    if (result != null && result.result == "0")
+                    // Only the first school in the reply is used. If the request fails or lists no
+                    // school, schoolId keeps the value from the login reply.
+                    if (result != null && result.result == "0" && result.data != null && result.data.Count > 0)
                     {
                         model.data.schoolId = result.data[0].id;
                     }
@@ -284,8 +284,13 @@ namespace FenroVia.SyvaNo.ViewModels
                 }
                 catch (Exception)
                 {
-                    // Any exception in the whole sequence is reported as a network error, and
-                    // IsLogin is reset.
+                    // Any exception in the whole sequence is reported as a network error, the
+                    // login state already set above is cleared again, and IsLogin is reset.
+                    if (LoginUserModel.IsLogin)
+                    {
+                        LoginUserModel.User = null;
+                        MainWindowViewModel.Interaction.IsLogin = false;
+                    }
                     Application.Current.Dispatcher.Invoke(new Action(() => { OnLoginError(this, new StringEventArgs() { Data = "网络异常，请稍后重试！" }); }));
                     IsLogin = false;
                 }
@@ -303,7 +308,7 @@ namespace FenroVia.SyvaNo.ViewModels
         {
             // The list is created on first access, so it is never null.
             get { return accountList ?? (accountList = new ObservableCollection<AccountInfo>()); }
-            set { accountList = value; OnPropertyChanged("AccountLIst"); }
+            set { accountList = value; OnPropertyChanged("AccountList"); }
         }
 
         /// <summary>

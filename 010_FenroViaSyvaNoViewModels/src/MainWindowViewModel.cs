@@ -256,6 +256,12 @@ namespace FenroVia.SyvaNo.ViewModels
                 {
                     Directory.Delete(LocationInfoModel.TempPPtFile, true);
                 }
+            }
+            catch (IOException) { }
+            // Each temp folder has its own try, so a locked file in the first does not keep the
+            // second from being cleaned.
+            try
+            {
                 if (Directory.Exists(LocationInfoModel.TempPath))
                 {
                     Directory.Delete(LocationInfoModel.TempPath, true);

@@ -222,7 +222,7 @@ namespace MicroRecorder.ViewModels
 
         /// <summary>
         /// Runs on a thread-pool thread, one per list item, with its own WebClient, so downloads do
-        /// not share the single client field.
+        /// not share the single client field; that client is disposed when the item is done.
         /// </summary>
         private void LoadImageByThread(object o)
         {
@@ -245,6 +245,7 @@ namespace MicroRecorder.ViewModels
                     { }
                 }
             }
+            client.Dispose();
             model.IsLoadingThumb = false;
         }
 
