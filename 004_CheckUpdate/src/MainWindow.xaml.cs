@@ -80,6 +80,8 @@ namespace CheckUpdate
         {
             ThreadPool.QueueUserWorkItem((obj) =>
             {
+                Stream s = null;
+                FileStream fs = null;
                 try
                 {
                     string downLoadFileName = System.IO.Path.GetFileName(updateInfo.DownloadZipUrl);
@@ -90,10 +92,10 @@ namespace CheckUpdate
                         //按钮不可用
                         btnUpdate.IsEnabled = false;
                         this.barCurProcess.Maximum = respone.ContentLength;
-                        this.lblMsg.Text = string.Format("当前进度：{0}b/{1}b", 10, barCurProcess.Maximum);
+                        this.lblMsg.Text = string.Format("当前进度：{0}b/{1}b", 0, barCurProcess.Maximum);
                     }));
-                    Stream s = respone.GetResponseStream();
-                    FileStream fs = new FileStream(downloadSetupTmpFolder + downLoadFileName, FileMode.Create);
+                    s = respone.GetResponseStream();
+                    fs = new FileStream(downloadSetupTmpFolder + downLoadFileName, FileMode.Create);
                     int bufferSize = 1024;//1KB
                     byte[] bytes = new byte[bufferSize];
                     long progressBarValue = 0;
@@ -131,6 +133,12 @@ namespace CheckUpdate
                 {
                     Trace.Write(ex.ToString());
                     MessageBox.Show(ex.ToString());
+                }
+                finally
+                {
+                    //下载中途出错时也关闭响应流和临时文件
+                    if (fs != null) fs.Close();
+                    if (s != null) s.Close();
                 }
             }, null);
         }

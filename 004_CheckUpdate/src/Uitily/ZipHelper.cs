@@ -19,9 +19,19 @@ namespace CheckUpdate.Uitily
             zipStream.Password = password;//注意：即使为空，也一定给穿一个String.Empty对象，不能为null
             //将密码的加密字符串保存在zip文件的注释里
             zipStream.SetComment(Security.Encrypt(zipStream.Password));
-            CreateZipFiles(sourceFilePath, zipStream);
+            try
+            {
+                CreateZipFiles(sourceFilePath, zipStream);
 
-            zipStream.Finish();
+                zipStream.Finish();
+            }
+            catch
+            {
+                //出错时关闭并删除不完整的zip文件
+                zipStream.Close();
+                File.Delete(saveZipFilePath);
+                throw;
+            }
             zipStream.Close();
         }
         //压缩
@@ -84,13 +94,13 @@ namespace CheckUpdate.Uitily
 
         public static bool UnZip(Stream stream, string destPath)
         {
+            if (stream == null)
+                return false;
+
             if (Directory.Exists(destPath))
             {
                 Directory.Delete(destPath, true);
             }
-
-            if (stream == null)
-                return false;
 
             if (!Directory.Exists(destPath))
                 Directory.CreateDirectory(destPath);
