@@ -30,6 +30,7 @@ namespace FenroVia.SyvaNo.Helpers
                     {
                         Stream s = new MemoryStream();
                         img.Save(s, System.Drawing.Imaging.ImageFormat.Png);
+                        s.Position = 0;
                         lstImg.Add(s);
                     }
                 }

@@ -65,6 +65,12 @@ namespace FenroVia.SyvaNo.Helpers
                 result = "请先插入录音设备！";
                 return result;
             }
+            if (writer != null)
+            {
+                //上一段录音的停止事件还未到达，先关闭它的文件
+                writer.Dispose();
+                writer = null;
+            }
             wavFileName = filename;
             capture = new WasapiCapture(SelectedDevice);
             capture.StartRecording();
@@ -97,7 +103,7 @@ namespace FenroVia.SyvaNo.Helpers
                 if (writer == null)
                 {
                     string dir = System.IO.Path.GetDirectoryName(wavFileName);
-                    if (!Directory.Exists(dir))
+                    if (!string.IsNullOrEmpty(dir) && !Directory.Exists(dir))
                     {
                         Directory.CreateDirectory(dir);
                     }
@@ -127,6 +133,12 @@ namespace FenroVia.SyvaNo.Helpers
         void capture_RecordingStopped(object sender, StoppedEventArgs e)
         {
             Debug.WriteLine("wkx:capture_RecordingStopped");
+            if (sender != capture)
+            {
+                //已开始新的录音，只释放停止的旧录音
+                ((WasapiCapture)sender).Dispose();
+                return;
+            }
             if (writer != null)
             {
                 writer.Dispose();
@@ -182,8 +194,10 @@ namespace FenroVia.SyvaNo.Helpers
             processStartInfo.Arguments = "-b" + 80 + " --resample " + 16 + " -m j \"" + filePath + "\" \"" + newPath + "\"";
             //为了隐藏LAME的黑窗体  
             processStartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-            Process process = Process.Start(processStartInfo);
-            process.WaitForExit();  //等待转换完成
+            using (Process process = Process.Start(processStartInfo))
+            {
+                process.WaitForExit();  //等待转换完成
+            }
         }
 
         /// <summary>

@@ -17,12 +17,21 @@ namespace FenroVia.SyvaNo.Helpers
             zipStream.SetLevel(6); //设置压缩属性
             zipStream.Password = password;//压缩文件加密
             zipStream.SetComment(Security.Encrypt(zipStream.Password));
-            CreateZipFiles(sourceFilePath, zipStream);
-            zipStream.Finish();
+            try
+            {
+                CreateZipFiles(sourceFilePath, zipStream, sourceFilePath);
+                zipStream.Finish();
+            }
+            catch
+            {
+                zipStream.Close();                              //出错时关闭并删除不完整的压缩包
+                File.Delete(saveZipFilePath);
+                throw;
+            }
             zipStream.Close();
         }
 
-        private static void CreateZipFiles(string sourceFilePath, ZipOutputStream zipStream)
+        private static void CreateZipFiles(string sourceFilePath, ZipOutputStream zipStream, string rootPath)
         {
             Crc32 crc = new Crc32();
             string[] filesArray = Directory.GetFileSystemEntries(sourceFilePath);
@@ -30,14 +39,14 @@ namespace FenroVia.SyvaNo.Helpers
             {
                 if (Directory.Exists(file))                     //如果当前是文件夹，递归
                 {
-                    CreateZipFiles(file, zipStream);
+                    CreateZipFiles(file, zipStream, rootPath);
                 }
                 else                                            //如果是文件，开始压缩
                 {
                     FileStream fileStream = File.OpenRead(file); //打开当前文件
                     byte[] buffer = new byte[fileStream.Length]; //创建Byte缓存区
                     fileStream.Read(buffer, 0, buffer.Length); //将当前文件读入Byte缓存区
-                    string tempFile = file.Substring(sourceFilePath.LastIndexOf("\\") + 1);//得到当前文件名
+                    string tempFile = file.Substring(rootPath.Length);//得到当前文件相对压缩目录的路径
                     ZipEntry entry = new ZipEntry(tempFile);    //创建相应的Zip文件
                     entry.DateTime = DateTime.Now;              //设置当前文件时间为当前时间
                     entry.Size = fileStream.Length;             //设置当前文件大小
@@ -77,13 +86,13 @@ namespace FenroVia.SyvaNo.Helpers
 
         public static bool UnZip(Stream stream, string destPath)
         {
+            if (stream == null)
+                return false;
+
             if (Directory.Exists(destPath))
             {
                 Directory.Delete(destPath, true);
             }
-
-            if (stream == null)
-                return false;
 
             if (!Directory.Exists(destPath))
                 Directory.CreateDirectory(destPath);

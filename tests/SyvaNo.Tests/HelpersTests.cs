@@ -19,6 +19,17 @@ namespace SyvaNo.Tests
             Assert.ThrowsAny<Exception>(() => PPTHelper.GetPPTPages(ppt));
         }
 
+        [Fact]
+        public void ZipHelperKeepsEveryFolderLevelOfTheFiles()
+        {
+            string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(root + "\\lesson\\resources\\a\\b");
+            File.WriteAllText(root + "\\lesson\\resources\\a\\b\\b1.png", "b1");
+            ZipHelper.CreateZip(root + "\\lesson", root + "\\lesson.wkx", Security.CreatePassword());
+            Assert.True(ZipHelper.UnZip(root + "\\lesson.wkx", root + "\\out"));
+            Assert.Equal("b1", File.ReadAllText(root + "\\out\\resources\\a\\b\\b1.png"));
+        }
+
         [Theory]
         [InlineData(55)]
         [InlineData(56)]

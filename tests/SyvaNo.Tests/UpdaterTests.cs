@@ -64,9 +64,7 @@ namespace SyvaNo.Tests
             string dest = NewFolder();
 
             Assert.True(UpdaterZip.UnZip(package, dest));
-            // Under Mono, CreateZip keeps the source folder's name in the entry names.
-            string[] unpacked = Directory.GetFiles(dest, "SyvaNo.exe.config", SearchOption.AllDirectories);
-            Assert.Equal("<configuration />", File.ReadAllText(Assert.Single(unpacked)));
+            Assert.Equal("<configuration />", File.ReadAllText(Path.Combine(dest, "SyvaNo.exe.config")));
         }
     }
 }

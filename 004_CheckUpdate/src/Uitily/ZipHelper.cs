@@ -21,7 +21,7 @@ namespace CheckUpdate.Uitily
             zipStream.SetComment(Security.Encrypt(zipStream.Password));
             try
             {
-                CreateZipFiles(sourceFilePath, zipStream);
+                CreateZipFiles(sourceFilePath, zipStream, sourceFilePath);
 
                 zipStream.Finish();
             }
@@ -35,7 +35,7 @@ namespace CheckUpdate.Uitily
             zipStream.Close();
         }
         //压缩
-        private static void CreateZipFiles(string sourceFilePath, ZipOutputStream zipStream)
+        private static void CreateZipFiles(string sourceFilePath, ZipOutputStream zipStream, string rootPath)
         {
             Crc32 crc32 = new Crc32();
             string[] fileArr = Directory.GetFileSystemEntries(sourceFilePath);
@@ -43,7 +43,7 @@ namespace CheckUpdate.Uitily
             {
                 if (Directory.Exists(file))
                 {   //目录
-                    CreateZipFiles(file, zipStream);//递归
+                    CreateZipFiles(file, zipStream, rootPath);//递归
                 }
                 else
                 {   //文件                    
@@ -51,7 +51,7 @@ namespace CheckUpdate.Uitily
                     byte[] buffer = new byte[fileStream.Length];
                     fileStream.Read(buffer, 0, buffer.Length);
                     //要缩成文件的相对路径
-                    string tempfile = file.Substring(sourceFilePath.LastIndexOf("\\") + 1);
+                    string tempfile = file.Substring(rootPath.Length);
                     ZipEntry zipEntry = new ZipEntry(tempfile);
 
                     zipEntry.DateTime = DateTime.Now;
