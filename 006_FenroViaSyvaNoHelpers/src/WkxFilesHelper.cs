@@ -67,7 +67,7 @@ namespace FenroVia.SyvaNo.Helpers
         }
 
         /// <summary>
-        /// 按文件名查找（CreateZip在Mono下会带上所在目录）
+        /// 按文件名查找（较早的wkx文件条目名带有所在目录）
         /// </summary>
         static ZipEntry GetEntry(ZipFile zip, string fileName)
         {

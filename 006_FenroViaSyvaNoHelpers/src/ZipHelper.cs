@@ -46,7 +46,7 @@ namespace FenroVia.SyvaNo.Helpers
                     FileStream fileStream = File.OpenRead(file); //打开当前文件
                     byte[] buffer = new byte[fileStream.Length]; //创建Byte缓存区
                     fileStream.Read(buffer, 0, buffer.Length); //将当前文件读入Byte缓存区
-                    string tempFile = file.Substring(rootPath.Length);//得到当前文件相对压缩目录的路径
+                    string tempFile = file.Substring(rootPath.Length).TrimStart('\\', '/');//得到当前文件相对压缩目录的路径
                     ZipEntry entry = new ZipEntry(tempFile);    //创建相应的Zip文件
                     entry.DateTime = DateTime.Now;              //设置当前文件时间为当前时间
                     entry.Size = fileStream.Length;             //设置当前文件大小

@@ -51,7 +51,7 @@ namespace CheckUpdate.Uitily
                     byte[] buffer = new byte[fileStream.Length];
                     fileStream.Read(buffer, 0, buffer.Length);
                     //要缩成文件的相对路径
-                    string tempfile = file.Substring(rootPath.Length);
+                    string tempfile = file.Substring(rootPath.Length).TrimStart('\\', '/');
                     ZipEntry zipEntry = new ZipEntry(tempfile);
 
                     zipEntry.DateTime = DateTime.Now;
